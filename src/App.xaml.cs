@@ -14,7 +14,6 @@ namespace PhotoSlideshow
   using Microsoft.Phone.Controls;
   using Microsoft.Phone.Shell;
   using Microsoft.Phone.Tasks;
-  using Microsoft.Phone.Net.NetworkInformation;
 
   /// <summary>
   /// Provides application main logics

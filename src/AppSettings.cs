@@ -3,7 +3,6 @@ namespace PhotoSlideshow
   using System;
   using System.Collections.Generic;
   using System.Windows;
-  using Microsoft.Phone.Net.NetworkInformation;
   using System.IO.IsolatedStorage;
   using Microsoft.Practices.Prism.ViewModel;
   using PhotoSlideshow.Models;

@@ -13,7 +13,6 @@ using System.Windows.Media.Imaging;
 using Microsoft.Xna.Framework.Media;
 using System.IO;
 using PhotoSlideshow.Controls;
-using System.Windows.Resources;
 using System.Windows;
 using PhotoSlideshow.ViewModel;
 

@@ -7,11 +7,9 @@ using System.Windows.Input;
 using Microsoft.Phone.Marketplace;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Prism.Logging;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Microsoft.Xna.Framework.Media;
-using PhotoSlideshow.Resources;
 using PhotoSlideshow.Controls;
 using PhotoSlideshow.Helper;
 
