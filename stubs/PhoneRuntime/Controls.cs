@@ -69,7 +69,6 @@ namespace System.Windows.Controls
 
     public class Control : FrameworkElement
     {
-        public bool IsEnabled { get { return Get(true); } set { Set(value); } }
     }
 
     public class ContentControl : Control

@@ -16,9 +16,9 @@ namespace System.Windows.Data
         object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
-    public enum BindingMode { OneWay = 1, OneTime = 2, TwoWay = 3 }
+    public enum BindingMode { OneWay = 1, TwoWay = 3 }
 
-    public enum RelativeSourceMode { TemplatedParent = 1, Self = 2 }
+    public enum RelativeSourceMode { Self = 2 }
 
     public class RelativeSource
     {
@@ -29,7 +29,6 @@ namespace System.Windows.Data
     public class Binding
     {
         public Binding() { Mode = BindingMode.OneWay; }
-        public Binding(string path) : this() { Path = new PropertyPath(path); }
 
         public PropertyPath Path { get; set; }
         public object Source { get; set; }
@@ -97,7 +96,7 @@ namespace System.Windows.Data
             string path = binding.Path != null ? binding.Path.Path : "";
             foreach (string step in path.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                if (value == null) break;
+                if (value == null) return;
                 if (value is DependencyObject)
                 {
                     ((DependencyObject)value).Changed += OnObjectChanged;
@@ -112,6 +111,8 @@ namespace System.Windows.Data
                 leafProperty = value.GetType().GetProperty(step, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy);
                 value = leafProperty != null ? leafProperty.GetValue(leafProperty.GetGetMethod().IsStatic ? null : value) : null;
             }
+            // As on the phone, a path that cannot be followed leaves the target as it is.
+            if (value == null && leafProperty == null) return;
             if (binding.Converter != null)
                 value = binding.Converter.Convert(value, property.PropertyType, binding.ConverterParameter, CultureInfo.CurrentUICulture);
             if (value == DependencyProperty.UnsetValue) return;

@@ -27,9 +27,7 @@ namespace System.Windows.Media
     public static class Colors
     {
         public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
-        public static Color White { get { return Color.FromArgb(255, 255, 255, 255); } }
         public static Color Orange { get { return Color.FromArgb(255, 255, 165, 0); } }
-        public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
     }
 
     public enum Stretch { None, Fill, Uniform, UniformToFill }
@@ -160,35 +158,14 @@ namespace System.Windows.Media.Animation
 {
     public enum EasingMode { EaseOut, EaseIn, EaseInOut }
 
-    public interface IEasingFunction
-    {
-        double Ease(double normalizedTime);
-    }
-
-    public abstract class EasingFunctionBase : DependencyObject, IEasingFunction
+    /// <summary>Values are set at a storyboard's end, so an easing only keeps its mode.</summary>
+    public abstract class EasingFunctionBase : DependencyObject
     {
         public EasingMode EasingMode { get { return Get(EasingMode.EaseOut); } set { Set(value); } }
-
-        public double Ease(double normalizedTime)
-        {
-            switch (EasingMode)
-            {
-                case EasingMode.EaseIn: return EaseInCore(normalizedTime);
-                case EasingMode.EaseOut: return 1 - EaseInCore(1 - normalizedTime);
-                default:
-                    return normalizedTime < 0.5 ? EaseInCore(normalizedTime * 2) / 2 : 1 - EaseInCore((1 - normalizedTime) * 2) / 2;
-            }
-        }
-
-        protected abstract double EaseInCore(double normalizedTime);
     }
 
     public class CubicEase : EasingFunctionBase
     {
-        protected override double EaseInCore(double normalizedTime)
-        {
-            return normalizedTime * normalizedTime * normalizedTime;
-        }
     }
 
     public struct KeyTime
@@ -223,7 +200,7 @@ namespace System.Windows.Media.Animation
     {
         public double? From { get { return Get<double?>(); } set { Set(value); } }
         public double? To { get { return Get<double?>(); } set { Set(value); } }
-        public IEasingFunction EasingFunction { get { return Get<IEasingFunction>(); } set { Set(value); } }
+        public EasingFunctionBase EasingFunction { get { return Get<EasingFunctionBase>(); } set { Set(value); } }
 
         internal override object FinalValue { get { return To; } }
     }
@@ -236,7 +213,6 @@ namespace System.Windows.Media.Animation
 
     public class EasingDoubleKeyFrame : DoubleKeyFrame
     {
-        public IEasingFunction EasingFunction { get { return Get<IEasingFunction>(); } set { Set(value); } }
     }
 
     public class DoubleAnimationUsingKeyFrames : Timeline

@@ -148,14 +148,6 @@ namespace Microsoft.Phone.Controls
             Arrive(previous.Key, previous.Value);
         }
 
-        /// <summary>The back key: back one page; false on the first page, where it closes the app.</summary>
-        public bool GoBackOrClose()
-        {
-            if (!CanGoBack) return false;
-            GoBack();
-            return true;
-        }
-
         private bool Leave(Uri target)
         {
             var args = new NavigatingCancelEventArgs(target);
@@ -294,7 +286,7 @@ namespace Microsoft.Phone.Shell
 
     public class LaunchingEventArgs : EventArgs { }
     public class ClosingEventArgs : EventArgs { }
-    public class ActivatedEventArgs : EventArgs { public bool IsApplicationInstancePreserved { get; set; } }
+    public class ActivatedEventArgs : EventArgs { }
     public class DeactivatedEventArgs : EventArgs { }
 
     public class PhoneApplicationService : IApplicationService
@@ -328,14 +320,11 @@ namespace Microsoft.Phone.Shell
 
     public class ApplicationBarMenuItem
     {
-        public ApplicationBarMenuItem() { IsEnabled = true; }
-        public ApplicationBarMenuItem(string text) : this() { Text = text; }
+        public ApplicationBarMenuItem(string text) { Text = text; }
 
         public event EventHandler Click;
 
         public string Text { get; set; }
-        public bool IsEnabled { get; set; }
-
         public void RaiseClick() { if (Click != null) Click(this, EventArgs.Empty); }
     }
 
@@ -343,10 +332,9 @@ namespace Microsoft.Phone.Shell
     {
         private readonly List<object> menuItems = new List<object>();
 
-        public ApplicationBar() { IsVisible = true; IsMenuEnabled = true; Opacity = 1; }
+        public ApplicationBar() { IsVisible = true; Opacity = 1; }
 
         public bool IsVisible { get; set; }
-        public bool IsMenuEnabled { get; set; }
         public double Opacity { get; set; }
         public System.Windows.Media.Color BackgroundColor { get; set; }
         public System.Windows.Media.Color ForegroundColor { get; set; }
@@ -372,7 +360,6 @@ namespace Microsoft.Phone.Tasks
     public class MarketplaceSearchTask
     {
         public string SearchTerms { get; set; }
-        public MarketplaceContentType ContentType { get; set; }
 
         public void Show()
         {
@@ -384,7 +371,6 @@ namespace Microsoft.Phone.Tasks
     {
         public string To { get; set; }
         public string Subject { get; set; }
-        public string Body { get; set; }
 
         public void Show()
         {

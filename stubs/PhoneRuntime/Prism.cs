@@ -46,11 +46,6 @@ namespace Microsoft.Practices.Prism.Commands
 
         public void Execute(T parameter) { executeMethod(parameter); }
 
-        public void RaiseCanExecuteChanged()
-        {
-            if (CanExecuteChanged != null) CanExecuteChanged(this, EventArgs.Empty);
-        }
-
         bool ICommand.CanExecute(object parameter) { return CanExecute((T)parameter); }
 
         void ICommand.Execute(object parameter) { Execute((T)parameter); }
@@ -65,9 +60,5 @@ namespace Microsoft.Practices.Prism.Commands
         {
             if (executeMethod == null) throw new ArgumentNullException("executeMethod");
         }
-
-        public void Execute() { Execute(null); }
-
-        public bool CanExecute() { return CanExecute(null); }
     }
 }

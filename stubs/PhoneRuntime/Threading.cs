@@ -29,8 +29,6 @@ namespace System.Windows.Threading
         /// <summary>The virtual time since launch.</summary>
         internal TimeSpan Now { get; private set; }
 
-        public bool CheckAccess() { return true; }
-
         public void BeginInvoke(Action a)
         {
             lock (gate)
@@ -38,11 +36,6 @@ namespace System.Windows.Threading
                 queue.Enqueue(a);
                 Monitor.PulseAll(gate);
             }
-        }
-
-        public void BeginInvoke(Delegate d, params object[] args)
-        {
-            BeginInvoke(() => d.DynamicInvoke(args));
         }
 
         internal Scheduled Schedule(TimeSpan delay, Action action)

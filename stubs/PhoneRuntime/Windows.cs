@@ -65,8 +65,6 @@ namespace System.Windows
 
         public void SetValue(DependencyProperty dp, object value) { SetByName(dp.Name, value); }
 
-        public void ClearValue(DependencyProperty dp) { values.Remove(dp.Name); OnChanged(dp.Name); }
-
         protected T Get<T>(T fallback = default(T), [CallerMemberName] string name = null)
         {
             return (T)GetByName(name, fallback);
@@ -128,11 +126,6 @@ namespace System.Windows
         public double Top { get; set; }
         public double Right { get; set; }
         public double Bottom { get; set; }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", Left, Top, Right, Bottom);
-        }
     }
 
     public struct Point
@@ -325,11 +318,6 @@ namespace System.Windows
     {
         /// <summary>How later OK/Cancel boxes are answered; the host's `answer` command sets it.</summary>
         public static MessageBoxResult Answer = MessageBoxResult.OK;
-
-        public static MessageBoxResult Show(string messageBoxText)
-        {
-            return Show(messageBoxText, "", MessageBoxButton.OK);
-        }
 
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {

@@ -55,10 +55,6 @@ namespace Microsoft.Xna.Framework.Media
 
         internal PictureCollection(IEnumerable<Picture> pictures) { this.pictures = pictures.ToList(); }
 
-        public int Count { get { return pictures.Count; } }
-
-        public Picture this[int index] { get { return pictures[index]; } }
-
         public IEnumerator<Picture> GetEnumerator() { return pictures.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -87,7 +83,6 @@ namespace Microsoft.Xna.Framework.Media
 
     public sealed class MediaQueue
     {
-        public int Count { get { return 0; } }
     }
 
     public static class MediaPlayer
