@@ -1,11 +1,9 @@
 // Stand-in for Silverlight for Windows Phone's System.Windows.Controls and .Controls.Primitives:
 // the panels and controls that the app's XAML and code-behind use. No layout or drawing happens;
 // the host reads the element tree to print the screen.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;

@@ -2,7 +2,6 @@
 // reached through an instance, as on the phone), Source, RelativeSource Self, Converter and Mode.
 // Without Source a binding reads the element's inherited DataContext and follows
 // INotifyPropertyChanged along its path; TwoWay writes the target's changes back.
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;

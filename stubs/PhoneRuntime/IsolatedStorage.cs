@@ -1,8 +1,6 @@
 // Stand-in for the phone's System.IO.IsolatedStorage.IsolatedStorageSettings: the application's
 // settings, saved by Save() to <home>/IsolatedStore/ and read back at the next launch.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json;
 using Microsoft.Xna.Framework.Media;
 

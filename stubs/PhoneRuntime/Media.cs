@@ -2,7 +2,6 @@
 // .Media.Imaging: transforms and projections hold their values; a storyboard runs on the virtual
 // clock and, at its end, holds each animation's final value on its target; images decode through
 // SkiaSharp.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;

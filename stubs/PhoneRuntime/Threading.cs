@@ -1,7 +1,6 @@
 // Stand-in for Silverlight's System.Windows.Threading: one UI thread with one FIFO queue and a
 // virtual clock that moves only when the host says so. Timers and storyboard ends happen at their
 // virtual times, in order, each followed by the queued work.
-using System;
 using System.Collections.Generic;
 using System.Threading;
 

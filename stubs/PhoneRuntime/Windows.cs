@@ -1,10 +1,7 @@
 // Stand-in for Silverlight for Windows Phone's System.Windows core: dependency properties, elements,
 // the application object, message boxes and the small value types that the app and its XAML use.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows.Data;
 using System.Windows.Media;

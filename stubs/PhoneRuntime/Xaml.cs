@@ -2,7 +2,6 @@
 // given component. It handles what the app's XAML uses: attribute values converted from text,
 // property elements, attached properties, content properties, events wired to the component's
 // handlers, x:Name and x:Key, {StaticResource}, {Binding}, {RelativeSource Self} and DataTemplate.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
