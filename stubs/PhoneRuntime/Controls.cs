@@ -74,12 +74,12 @@ namespace System.Windows.Controls
         public object Content
         {
             get { return Get<object>(); }
-            set { UIElementCollection.Adopt(null, Content); Set(value); UIElementCollection.Adopt(this, value); }
+            set { SetChild(value); }
         }
 
         internal override IList<UIElement> VisualChildren
         {
-            get { return Content is UIElement ? new[] { (UIElement)Content } : new UIElement[0]; }
+            get { return OneChild(Content); }
         }
     }
 
@@ -88,12 +88,12 @@ namespace System.Windows.Controls
         public UIElement Content
         {
             get { return Get<UIElement>(); }
-            set { UIElementCollection.Adopt(null, Content); Set(value); UIElementCollection.Adopt(this, value); }
+            set { SetChild(value); }
         }
 
         internal override IList<UIElement> VisualChildren
         {
-            get { return Content != null ? new[] { Content } : new UIElement[0]; }
+            get { return OneChild(Content); }
         }
     }
 
@@ -130,14 +130,14 @@ namespace System.Windows.Controls
         public UIElement Child
         {
             get { return Get<UIElement>(); }
-            set { UIElementCollection.Adopt(null, Child); Set(value); UIElementCollection.Adopt(this, value); }
+            set { SetChild(value); }
         }
 
         public Thickness BorderThickness { get { return Get<Thickness>(); } set { Set(value); } }
 
         internal override IList<UIElement> VisualChildren
         {
-            get { return Child != null ? new[] { Child } : new UIElement[0]; }
+            get { return OneChild(Child); }
         }
     }
 
@@ -224,7 +224,7 @@ namespace System.Windows.Controls.Primitives
         /// <summary>A tap: raises Click, then runs the command.</summary>
         public virtual void OnClick()
         {
-            if (Click != null) Click(this, new RoutedEventArgs { OriginalSource = this });
+            if (Click != null) Click(this, new RoutedEventArgs());
             if (Command != null && Command.CanExecute(CommandParameter)) Command.Execute(CommandParameter);
         }
     }
@@ -243,7 +243,7 @@ namespace System.Windows.Controls.Primitives
                 Set(value);
                 if (!changed) return;
                 var handler = value == true ? Checked : Unchecked;
-                if (handler != null) handler(this, new RoutedEventArgs { OriginalSource = this });
+                if (handler != null) handler(this, new RoutedEventArgs());
             }
         }
 
@@ -261,7 +261,7 @@ namespace System.Windows.Controls.Primitives
         public UIElement Child
         {
             get { return Get<UIElement>(); }
-            set { UIElementCollection.Adopt(null, Child); Set(value); UIElementCollection.Adopt(this, value); }
+            set { SetChild(value); }
         }
     }
 }

@@ -12,13 +12,11 @@ namespace System.Windows.Threading
         private readonly Queue<Action> queue = new Queue<Action>();
         private readonly List<Scheduled> timed = new List<Scheduled>();
         private readonly object gate = new object();
-        private long sequence;
         private int operations;
 
         internal class Scheduled
         {
             public TimeSpan Due;
-            public long Order;
             public Action Action;
             public bool Cancelled;
         }
@@ -39,7 +37,7 @@ namespace System.Windows.Threading
 
         internal Scheduled Schedule(TimeSpan delay, Action action)
         {
-            var item = new Scheduled { Due = Now + delay, Order = sequence++, Action = action };
+            var item = new Scheduled { Due = Now + delay, Action = action };
             timed.Add(item);
             return item;
         }
@@ -74,7 +72,8 @@ namespace System.Windows.Threading
                 Scheduled first = null;
                 foreach (Scheduled s in timed)
                 {
-                    if (s.Due <= end && (first == null || s.Due < first.Due || (s.Due == first.Due && s.Order < first.Order))) first = s;
+                    // The list keeps the order of scheduling, so of equal times the earlier scheduled runs first.
+                    if (s.Due <= end && (first == null || s.Due < first.Due)) first = s;
                 }
                 if (first == null) break;
                 timed.Remove(first);

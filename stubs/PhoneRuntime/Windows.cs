@@ -3,6 +3,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
@@ -13,7 +14,6 @@ namespace System.Windows
 
     public class RoutedEventArgs : EventArgs
     {
-        public object OriginalSource { get; set; }
     }
 
     public class PropertyMetadata
@@ -29,15 +29,13 @@ namespace System.Windows
         private DependencyProperty() { }
 
         public string Name { get; private set; }
-        public Type PropertyType { get; private set; }
-        public Type OwnerType { get; private set; }
         internal object DefaultValue { get; private set; }
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             object value = typeMetadata != null ? typeMetadata.DefaultValue
                 : (propertyType.IsValueType ? Activator.CreateInstance(propertyType) : null);
-            return new DependencyProperty { Name = name, PropertyType = propertyType, OwnerType = ownerType, DefaultValue = value };
+            return new DependencyProperty { Name = name, DefaultValue = value };
         }
 
         public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
@@ -192,6 +190,20 @@ namespace System.Windows
             set { Set(value); BindingExpression.Refresh(this); }
         }
 
+        /// <summary>Sets a single-child property, keeping the old child's and the new child's Parent.</summary>
+        protected void SetChild(object value, [CallerMemberName] string name = null)
+        {
+            UIElementCollection.Adopt(null, GetByName(name, null));
+            SetByName(name, value);
+            UIElementCollection.Adopt(this, value);
+        }
+
+        /// <summary>The visual children of an element that holds at most one.</summary>
+        internal static IList<UIElement> OneChild(object child)
+        {
+            return child is UIElement ? new[] { (UIElement)child } : new UIElement[0];
+        }
+
         internal void SetParent(FrameworkElement value)
         {
             parent = value;
@@ -215,7 +227,7 @@ namespace System.Windows
 
         internal void RaiseLoaded()
         {
-            if (Loaded != null) Loaded(this, new RoutedEventArgs { OriginalSource = this });
+            if (Loaded != null) Loaded(this, new RoutedEventArgs());
         }
 
         internal virtual IList<UIElement> VisualChildren
