@@ -297,7 +297,7 @@ namespace System.Windows.Media.Animation
                         var holder = target as DependencyObject;
                         if (holder != null)
                         {
-                            holder.Hold(steps[i], this, value);
+                            holder.HoldValue(steps[i], this, value);
                             heldTargets.Add(holder);
                         }
                         break;

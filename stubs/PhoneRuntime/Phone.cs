@@ -98,15 +98,21 @@ namespace Microsoft.Phone.Controls
             set
             {
                 Set(value);
-                Width = (value & PageOrientation.Portrait) != 0 ? 480 : 800;
-                Height = (value & PageOrientation.Portrait) != 0 ? 800 : 480;
                 var page = Content as PhoneApplicationPage;
-                if (page != null && page.Orientation != value)
-                {
-                    page.Orientation = value;
-                    page.OnOrientationChanged(new OrientationChangedEventArgs(value));
-                }
+                if (page != null) Turn(page, true);
             }
+        }
+
+        /// <summary>Turns the page to the phone's orientation where the page supports it, else to portrait.</summary>
+        private void Turn(PhoneApplicationPage page, bool raise)
+        {
+            bool portrait = (Orientation & PageOrientation.Portrait) != 0 || (page.SupportedOrientations & SupportedPageOrientation.Landscape) == 0;
+            PageOrientation value = portrait && (Orientation & PageOrientation.Portrait) == 0 ? PageOrientation.PortraitUp : Orientation;
+            Width = portrait ? 480 : 800;
+            Height = portrait ? 800 : 480;
+            if (page.Orientation == value) return;
+            page.Orientation = value;
+            if (raise) page.OnOrientationChanged(new OrientationChangedEventArgs(value));
         }
 
         public PhoneApplicationFrame()
@@ -162,10 +168,7 @@ namespace Microsoft.Phone.Controls
         {
             CurrentSource = source;
             Content = page;
-            if ((Orientation & PageOrientation.Portrait) != 0 || (page.SupportedOrientations & SupportedPageOrientation.Landscape) != 0)
-            {
-                page.Orientation = Orientation;
-            }
+            Turn(page, false);
             var args = new NavigationEventArgs(page, source);
             if (Navigated != null) Navigated(this, args);
             page.OnNavigatedTo(args);

@@ -40,7 +40,7 @@ namespace Microsoft.Practices.Prism.Commands
             this.canExecuteMethod = canExecuteMethod;
         }
 
-        public event EventHandler CanExecuteChanged;
+        event EventHandler ICommand.CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute(T parameter) { return canExecuteMethod == null || canExecuteMethod(parameter); }
 

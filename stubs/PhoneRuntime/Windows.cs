@@ -81,7 +81,7 @@ namespace System.Windows
             OnChanged(name);
         }
 
-        internal void Hold(string name, object owner, object value)
+        internal void HoldValue(string name, object owner, object value)
         {
             held[name] = new KeyValuePair<object, object>(owner, value);
             OnChanged(name);
