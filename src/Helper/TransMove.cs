@@ -28,6 +28,8 @@ namespace PhotoSlideshow.Helper
         {
             this.slideShow = slideShow;
             this.slideShowVM = slideShowVM;
+            slideShow.actimage = "ImageOne";
+            slideShow.GetImages();
 
             slideShow.activeimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, 0.0);
             slideShow.nextimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, TransX);
@@ -38,7 +40,6 @@ namespace PhotoSlideshow.Helper
             slideShow.activeimg.Projection.SetValue(PlaneProjection.GlobalOffsetZProperty, 0.0);
             slideShow.nextimg.Projection.SetValue(PlaneProjection.GlobalOffsetZProperty, 0.0);
             slideShow.previmg.Projection.SetValue(PlaneProjection.GlobalOffsetZProperty, 0.0);
-            slideShow.actimage = "ImageOne";
 
             timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(2 + double.Parse(App.AppSet.PlaySetting));
@@ -51,7 +52,9 @@ namespace PhotoSlideshow.Helper
                     }
                 }
             GetPrev(slideShow.nextimg);
+            GetNext(slideShow.nextimg);
             GetNext(slideShow.previmg);
+            GetPrev(slideShow.previmg);
             PropertyChanged += new PropertyChangedEventHandler(TransMove_PropertyChanged);
         }
 

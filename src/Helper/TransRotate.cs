@@ -41,6 +41,10 @@ namespace PhotoSlideshow.Helper
         {
             timer.Stop();
             timer.Tick -= new EventHandler(timer_Tick);
+            slideShow.StoryboardSwirlDOne.Stop();
+            slideShow.StoryboardSwirlDTwo.Stop();
+            slideShow.StoryboardSwirlAOne.Stop();
+            slideShow.StoryboardSwirlATwo.Stop();
             slideShow.ImageOne.Visibility = Visibility.Visible;
             slideShow.ImageTwo.Visibility = Visibility.Visible;
             slideShow.ImageOne.RenderTransform.SetValue(CompositeTransform.ScaleXProperty, 1.0);
