@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace PhotoSlideshow.Tests
 {
@@ -19,13 +21,27 @@ namespace PhotoSlideshow.Tests
             Directory.CreateDirectory(Home);
         }
 
+        /// <summary>A phone whose library holds these pictures, each 32x24.</summary>
+        public static Phone WithPictures(params string[] names)
+        {
+            var phone = new Phone();
+            foreach (string name in names) phone.AddPicture(name, 32, 24);
+            return phone;
+        }
+
+        /// <summary>The pictures that a printed screen has on screen.</summary>
+        public static string OnScreen(string screen)
+        {
+            return string.Join(" ", Regex.Matches(screen, @"picture (\S+) .* on screen").Select(m => m.Groups[1].Value));
+        }
+
         public void AddPicture(string name, int width, int height, int? orientation = null)
         {
             Directory.CreateDirectory(Pictures);
             File.WriteAllBytes(Path.Combine(Pictures, name), Jpegs.Picture(width, height, orientation));
         }
 
-        /// <summary>Launches the app, runs the commands and quits: what the host printed.</summary>
+        /// <summary>Launches the app, runs the commands and quits: what the host printed. The next Send launches it again on the same home.</summary>
         public string Session(params string[] commands)
         {
             string output = Send(commands);
@@ -51,6 +67,8 @@ namespace PhotoSlideshow.Tests
             process.StandardInput.WriteLine("quit");
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
+            process.Dispose();
+            process = null;
             return output;
         }
 

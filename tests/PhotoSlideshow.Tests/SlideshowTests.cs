@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 using PhotoSlideshow.Assets.Rescources;
 using Xunit;
@@ -9,30 +8,17 @@ namespace PhotoSlideshow.Tests
     /// <summary>The main page's slideshow: play and pause, transitions, swipes, orientation, the trial reminder and the clock.</summary>
     public class SlideshowTests
     {
-        private static Phone WithPictures(params string[] names)
-        {
-            var phone = new Phone();
-            foreach (string name in names) phone.AddPicture(name, 32, 24);
-            return phone;
-        }
-
-        /// <summary>The pictures that a printed screen has on screen.</summary>
-        private static string OnScreen(string screen)
-        {
-            return string.Join(" ", Regex.Matches(screen, @"picture (\S+) .* on screen").Select(m => m.Groups[1].Value));
-        }
-
         [Fact]
         public void PlayHoldAndDoubleTapEachStartAPausedShowAndPauseARunningOne()
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
             {
                 Assert.DoesNotContain("ApplicationBar", phone.Send("menu " + ApplicationStrings.Play, "show"));
                 Assert.Contains("  menu " + ApplicationStrings.Play, phone.Send("hold", "show"));
                 Assert.DoesNotContain("ApplicationBar", phone.Send("doubletap", "show"));
                 string paused = phone.Send("doubletap", "show");
                 Assert.Contains("  menu " + ApplicationStrings.Play, paused);
-                Assert.Equal(OnScreen(paused), OnScreen(phone.Send("wait 30", "show")));
+                Assert.Equal(Phone.OnScreen(paused), Phone.OnScreen(phone.Send("wait 30", "show")));
                 phone.Quit();
             }
         }
@@ -61,19 +47,19 @@ namespace PhotoSlideshow.Tests
         [InlineData("Transition5", 2, 9)]
         public void EachTransitionPutsTheNextPictureOnScreenEachIntervalAndWraps(string transition, int first, int interval)
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg", "c.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg"))
             {
                 phone.Send("menu " + ApplicationStrings.Transitions, "pick ListPickerPlay 2");
                 if (transition != "Transition2") phone.Send("tap Transition2", "tap " + transition);
                 phone.Send("back", "menu " + ApplicationStrings.Play);
 
-                Assert.Equal("b.jpg", OnScreen(phone.Send("wait " + first, "show")));
-                Assert.Equal("c.jpg", OnScreen(phone.Send("wait " + interval, "show")));
-                Assert.Equal("a.jpg", OnScreen(phone.Send("wait " + interval, "show")));
-                Assert.Equal("b.jpg", OnScreen(phone.Send("wait " + interval, "show")));
+                Assert.Equal("b.jpg", Phone.OnScreen(phone.Send("wait " + first, "show")));
+                Assert.Equal("c.jpg", Phone.OnScreen(phone.Send("wait " + interval, "show")));
+                Assert.Equal("a.jpg", Phone.OnScreen(phone.Send("wait " + interval, "show")));
+                Assert.Equal("b.jpg", Phone.OnScreen(phone.Send("wait " + interval, "show")));
                 string paused = phone.Send("hold", "show");
-                Assert.Matches(@"^\S+$", OnScreen(paused));
-                Assert.Equal(OnScreen(paused), OnScreen(phone.Send("wait " + interval * 2, "show")));
+                Assert.Matches(@"^\S+$", Phone.OnScreen(paused));
+                Assert.Equal(Phone.OnScreen(paused), Phone.OnScreen(phone.Send("wait " + interval * 2, "show")));
                 phone.Quit();
             }
         }
@@ -81,13 +67,13 @@ namespace PhotoSlideshow.Tests
         [Fact]
         public void SwipesWhilePausedBringTheNeighbouringPicturesAndAShortDragSnapsBack()
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
             {
-                Assert.Equal("b.jpg", OnScreen(phone.Send("drag -200", "wait 1", "show")));
-                Assert.Equal("a.jpg", OnScreen(phone.Send("drag 200", "wait 1", "show")));
-                Assert.Equal("e.jpg", OnScreen(phone.Send("drag 200", "wait 1", "show")));
+                Assert.Equal("b.jpg", Phone.OnScreen(phone.Send("drag -200", "wait 1", "show")));
+                Assert.Equal("a.jpg", Phone.OnScreen(phone.Send("drag 200", "wait 1", "show")));
+                Assert.Equal("e.jpg", Phone.OnScreen(phone.Send("drag 200", "wait 1", "show")));
                 string snapped = phone.Send("drag 30", "wait 1", "show");
-                Assert.Equal("e.jpg", OnScreen(snapped));
+                Assert.Equal("e.jpg", Phone.OnScreen(snapped));
                 Assert.Matches(@"picture e\.jpg \S+ angle 0 TranslateX=0 ", snapped);
                 phone.Quit();
             }
@@ -96,7 +82,7 @@ namespace PhotoSlideshow.Tests
         [Fact]
         public void TurningThePhoneResizesTheSlideTheCubeAndTheTrialPopup()
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg", "c.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg"))
             {
                 Assert.Contains("TranslateX=800 ", phone.Send("rotate landscapeleft", "show"));
                 Assert.Contains("TranslateX=510 ", phone.Send("rotate portrait", "show"));
@@ -119,7 +105,7 @@ namespace PhotoSlideshow.Tests
         [Fact]
         public void AMinuteIntoAShowTheTrialReminderOpensUntilClosedAndNotWhilePaused()
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg"))
             {
                 string trialText = "\"" + ApplicationStrings.TrialText.Replace("\r\n", "\\n").Replace("\n", "\\n") + "\"";
                 Assert.DoesNotContain("TrialPopup", phone.Send("menu " + ApplicationStrings.Play, "wait 59", "show"));
@@ -140,7 +126,7 @@ namespace PhotoSlideshow.Tests
         [Fact]
         public void TheClockHidesAndShowsFromTheMenuAndRefreshesEachMinute()
         {
-            using (Phone phone = WithPictures("a.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg"))
             {
                 string hidden = phone.Send("menu " + ApplicationStrings.HideClock, "show");
                 Assert.DoesNotContain("Clock Clock", hidden);
@@ -160,15 +146,15 @@ namespace PhotoSlideshow.Tests
         [Fact]
         public void ComingBackFromAMenuPageShowsTheAlbumAgainPaused()
         {
-            using (Phone phone = WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
+            using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg", "d.jpg", "e.jpg"))
             {
-                Assert.Equal("c.jpg", OnScreen(phone.Send("drag -200", "wait 1", "drag -200", "wait 1", "show")));
+                Assert.Equal("c.jpg", Phone.OnScreen(phone.Send("drag -200", "wait 1", "drag -200", "wait 1", "show")));
                 phone.Send("menu " + ApplicationStrings.Play, "wait 4", "hold", "menu " + ApplicationStrings.About);
 
                 string back = phone.Send("back", "wait 30", "show");
 
                 Assert.Contains("[Navigated] /MainPage.xaml", back);
-                Assert.Equal("a.jpg", OnScreen(back));
+                Assert.Equal("a.jpg", Phone.OnScreen(back));
                 Assert.Contains("  menu " + ApplicationStrings.Play, back);
                 phone.Quit();
             }
