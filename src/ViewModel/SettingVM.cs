@@ -33,7 +33,7 @@ namespace PhotoSlideshow.ViewModel {
                                                          // or moving a page in the project means editing the
                                                          // matching string here.
                                                          App.NavigationService.NavigateTo(
-                                                             "/DisplaySettings.xaml");
+                                                             "/PicturesSettings.xaml");
                                                      });
             GoToTransitionCommand = new DelegateCommand(() => {
                                                             App.NavigationService.NavigateTo(

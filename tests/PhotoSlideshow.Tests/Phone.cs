@@ -21,6 +21,17 @@ namespace PhotoSlideshow.Tests
             Directory.CreateDirectory(Home);
         }
 
+        private static readonly Lazy<string> inProcessHome = new Lazy<string>(() =>
+        {
+            var phone = new Phone();
+            phone.AddPicture("a.jpg", 32, 24);
+            Microsoft.Xna.Framework.Media.PhoneHome.Folder = phone.Home;
+            return phone.Home;
+        });
+
+        /// <summary>The home of the app that tests run in this process: one picture, a.jpg.</summary>
+        public static string InProcessHome { get { return inProcessHome.Value; } }
+
         /// <summary>A phone whose library holds these pictures, each 32x24.</summary>
         public static Phone WithPictures(params string[] names)
         {

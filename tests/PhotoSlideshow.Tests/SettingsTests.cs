@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Xna.Framework.Media;
 using PhotoSlideshow.Assets.Rescources;
 using Xunit;
 
@@ -104,17 +102,14 @@ namespace PhotoSlideshow.Tests
         }
     }
 
-    /// <summary>AppSettings' own rules, on this process's settings store.</summary>
+    /// <summary>AppSettings' own rules, on the settings store that the in-process app shares.</summary>
+    [Collection("In-process app")]
     public class AppSettingsTests
     {
-        public AppSettingsTests()
-        {
-            PhoneHome.Folder = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
-        }
-
         [Fact]
         public void AMissingKeyGivesTheDefaultAndAStoredValueIsReadBackByANewAppSettings()
         {
+            Assert.NotNull(Phone.InProcessHome);
             var settings = new AppSettings();
             Assert.Equal(42, settings.GetValueOrDefault("NoSuchSetting", 42));
             Assert.Equal("Red", settings.ColorSetting);
@@ -122,7 +117,6 @@ namespace PhotoSlideshow.Tests
             settings.ColorSetting = "Blue";
 
             Assert.Equal("Blue", new AppSettings().ColorSetting);
-            Directory.Delete(PhoneHome.Folder, true);
         }
     }
 }
