@@ -102,7 +102,7 @@ namespace PhotoSlideshow.Tests
         }
     }
 
-    /// <summary>AppSettings' own rules, on the settings store that the in-process app shares.</summary>
+    /// <summary>AppSettings' own rules and the picture selection that it keeps, on the settings store that the in-process app shares.</summary>
     [Collection("In-process app")]
     public class AppSettingsTests
     {
@@ -117,6 +117,24 @@ namespace PhotoSlideshow.Tests
             settings.ColorSetting = "Blue";
 
             Assert.Equal("Blue", new AppSettings().ColorSetting);
+        }
+
+        [Fact]
+        public void ACheckedPictureIsCountedOnceAndAnUncheckedOneDropped()
+        {
+            Assert.NotNull(Phone.InProcessHome);
+            var vm = new PhotoSlideshow.ViewModel.PicturesSettingVM();
+            var box = new System.Windows.Controls.CheckBox { Tag = "counted.jpg", IsChecked = true };
+            int before = App.AppSet.SelectedPicturesSetting.Count;
+
+            vm.CheckClickCommand.Execute(box);
+            vm.CheckClickCommand.Execute(box);
+            string twice = vm.SelPicCount;
+            box.IsChecked = false;
+            vm.CheckClickCommand.Execute(box);
+
+            Assert.Equal(before + 1 + " " + ApplicationStrings.PicSelected, twice);
+            Assert.Equal(before + " " + ApplicationStrings.PicSelected, vm.SelPicCount);
         }
     }
 }
