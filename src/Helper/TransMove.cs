@@ -51,10 +51,8 @@ namespace PhotoSlideshow.Helper
                         Utilities.GetSource(stream, slideShow.ImageOne);
                     }
                 }
-            GetPrev(slideShow.nextimg);
-            GetNext(slideShow.nextimg);
-            GetNext(slideShow.previmg);
-            GetPrev(slideShow.previmg);
+            LoadNext(slideShow.nextimg);
+            LoadPrev(slideShow.previmg);
             PropertyChanged += new PropertyChangedEventHandler(TransMove_PropertyChanged);
         }
 
@@ -160,6 +158,11 @@ namespace PhotoSlideshow.Helper
             {
                 slideShowVM.Current = 0;
             }
+            LoadNext(img);
+        }
+
+        private void LoadNext(MyImage img)
+        {
             int nextInt;
             if (slideShowVM.Current == slideShowVM.TotalCount - 1) { nextInt = 0; } else { nextInt = slideShowVM.Current + 1; }
 
@@ -183,6 +186,11 @@ namespace PhotoSlideshow.Helper
             {
                 slideShowVM.Current = slideShowVM.TotalCount - 1;
             }
+            LoadPrev(img);
+        }
+
+        private void LoadPrev(MyImage img)
+        {
             int nextInt;
             if (slideShowVM.Current == 0) { nextInt = slideShowVM.TotalCount - 1; } else { nextInt = slideShowVM.Current - 1; }
             MediaPlayer.Queue.ToString();
