@@ -31,7 +31,7 @@ namespace PhotoSlideshow.Tests
         {
             using (Phone phone = Phone.WithPictures("a.jpg"))
             {
-                string howTo = ApplicationStrings.HowToUseIt.Replace("\r\n", "\\n").Replace("\n", "\\n");
+                string howTo = Phone.Printed(ApplicationStrings.HowToUseIt);
 
                 string screen = phone.Session("menu " + howTo, "show", "back");
 

@@ -32,6 +32,12 @@ namespace PhotoSlideshow.Tests
         /// <summary>The home of the app that tests run in this process: one picture, a.jpg.</summary>
         public static string InProcessHome { get { return inProcessHome.Value; } }
 
+        /// <summary>A text as the host prints it and takes it: on one line, its line breaks written \n.</summary>
+        public static string Printed(string text)
+        {
+            return text.Replace("\r\n", "\\n").Replace("\n", "\\n");
+        }
+
         /// <summary>A phone whose library holds these pictures, each 32x24.</summary>
         public static Phone WithPictures(params string[] names)
         {

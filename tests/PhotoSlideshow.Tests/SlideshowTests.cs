@@ -107,7 +107,7 @@ namespace PhotoSlideshow.Tests
         {
             using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg"))
             {
-                string trialText = "\"" + ApplicationStrings.TrialText.Replace("\r\n", "\\n").Replace("\n", "\\n") + "\"";
+                string trialText = "\"" + Phone.Printed(ApplicationStrings.TrialText) + "\"";
                 Assert.DoesNotContain("TrialPopup", phone.Send("menu " + ApplicationStrings.Play, "wait 59", "show"));
                 string reminder = phone.Send("wait 1", "show");
                 Assert.Contains("Popup TrialPopup", reminder);

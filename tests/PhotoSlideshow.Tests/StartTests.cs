@@ -25,7 +25,7 @@ namespace PhotoSlideshow.Tests
                 Assert.Contains("TextBlock \"" + DateTime.Now.ToShortDateString() + "\"", screen);
                 string menu = string.Join(Environment.NewLine, "ApplicationBar", "  menu " + ApplicationStrings.Play, "  menu " + ApplicationStrings.HideClock,
                     "  menu " + ApplicationStrings.SelectPictures, "  menu " + ApplicationStrings.Transitions, "  menu " + ApplicationStrings.SystemSettings,
-                    "  menu " + ApplicationStrings.HowToUseIt.Replace("\n", "\\n"), "  menu " + ApplicationStrings.About);
+                    "  menu " + Phone.Printed(ApplicationStrings.HowToUseIt), "  menu " + ApplicationStrings.About);
                 Assert.Contains(menu, screen);
             }
         }
