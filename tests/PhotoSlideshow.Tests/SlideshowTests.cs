@@ -80,6 +80,20 @@ namespace PhotoSlideshow.Tests
         }
 
         [Fact]
+        public void APictureTurnedByItsExifShowsAtItsOwnAngleWhateverPictureItsImageHeldBefore()
+        {
+            using (var phone = new Phone())
+            {
+                phone.AddPicture("a.jpg", 40, 30, 3);
+                phone.AddPicture("b.jpg", 40, 30, 6);
+                Assert.Matches(@"picture b\.jpg \S+ turned copy angle 90 .* on screen", phone.Send("drag -200", "wait 1", "show"));
+                Assert.Matches(@"picture a\.jpg .* angle 180 .* on screen", phone.Send("drag -200", "wait 1", "show"));
+                Assert.Matches(@"picture b\.jpg \S+ turned copy angle 90 .* on screen", phone.Send("drag -200", "wait 1", "show"));
+                phone.Quit();
+            }
+        }
+
+        [Fact]
         public void TurningThePhoneResizesTheSlideTheCubeAndTheTrialPopup()
         {
             using (Phone phone = Phone.WithPictures("a.jpg", "b.jpg", "c.jpg"))
