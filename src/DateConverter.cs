@@ -20,8 +20,8 @@ namespace PhotoSlideshow
             // ConverterParameter is the format string, so "d" gives the short date.
             if (value == null || (DateTime)value == DateTime.MinValue)
                 return null;
-            // Formats with CurrentUICulture rather than the culture argument, while ConvertBack
-            // parses with the culture argument.
+            // Formats with CurrentUICulture rather than the culture argument, and ConvertBack
+            // parses with it too.
             return ((DateTime)value).ToString((string)parameter, CultureInfo.CurrentUICulture);
         }
  
@@ -32,7 +32,7 @@ namespace PhotoSlideshow
             DateTime resultDateTime;
             // Unparsable text, null included, makes TryParse return false and yields
             // DependencyProperty.UnsetValue instead of an exception.
-            if (DateTime.TryParse(strValue, culture, DateTimeStyles.None, out resultDateTime))
+            if (DateTime.TryParse(strValue, CultureInfo.CurrentUICulture, DateTimeStyles.None, out resultDateTime))
             {
                 return resultDateTime;
             }

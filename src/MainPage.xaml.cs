@@ -87,8 +87,8 @@ namespace PhotoSlideshow
             (slideShow.DataContext as SlideShowVM).SelectedPictures.Clear();
             base.OnNavigatingFrom(e);
             // Stopping here keeps transitions and the trial timer from running while another page
-            // is shown; on return the show is paused, with IsAuto false and the menu item reading
-            // Play.
+            // is shown; on return the show is paused, with IsAuto false, the menu item reading
+            // Play and the ApplicationBar shown.
             StopTrans();
             trialTimer.Stop();
         }
@@ -102,6 +102,7 @@ namespace PhotoSlideshow
             myVM.StopTransition();
             myVM.IsAuto = false;
             applicationBarMenuItemPlay.Text = ApplicationStrings.Play;
+            ApplicationBar.IsVisible = true;
         }
         
         /// <summary>

@@ -19,8 +19,11 @@ namespace PhotoSlideshow
             q.ToString();
 
             // Expects the bound value to be a Picture; its thumbnail stream is decoded by
-            // GetSource.
-            return GetSource((value as Picture).GetThumbnail());
+            // GetSource and then closed.
+            using (System.IO.Stream stream = (value as Picture).GetThumbnail())
+            {
+                return GetSource(stream);
+            }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

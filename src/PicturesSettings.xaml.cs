@@ -69,7 +69,7 @@ namespace PhotoSlideshow
 
                 // The setter on the view model raises a property-change notification for
                 // MyPictures.
-                using (mainVM.MyPictures = this.MyPictures) ;
+                mainVM.MyPictures = this.MyPictures;
 
                 LoadProgressBar.Visibility = Visibility.Collapsed;
 
@@ -218,7 +218,10 @@ namespace PhotoSlideshow
                 library = null;
             }
 
-            ((PicturesSettingVM)LayoutRoot.DataContext).Dispose();
+            if (LayoutRoot.DataContext != null)
+            {
+                ((PicturesSettingVM)LayoutRoot.DataContext).Dispose();
+            }
 
             LayoutRoot.DataContext = null;
             Loaded -= new RoutedEventHandler(PicturesSettings_Loaded);

@@ -38,6 +38,8 @@ namespace PhotoSlideshow
             Image original1 = new Image();
             // Width and height are swapped because a quarter turn trades them.
             WriteableBitmap rotated = new WriteableBitmap(blurredBitmap.PixelHeight, blurredBitmap.PixelWidth);
+            // An orientation that the switch does not list, or a failed read, shows the picture unturned.
+            image.ImageRotate.Angle = 0;
             try
             {
                 // SetSource has already read the stream, so it must be rewound before the EXIF
@@ -58,10 +60,10 @@ namespace PhotoSlideshow
 
                         var transform = new RotateTransform();
                         transform.Angle = 90;
-                        // For a picture wider than tall, pivoting at half the shorter side keeps
-                        // the turned picture inside the swapped bitmap: for 400x300 the centre is
-                        // (150,150), and the turned corners land at x 0–300 and y 0–400.
-                        transform.CenterX = transform.CenterY = Math.Min(blurredBitmap.PixelWidth / 2, blurredBitmap.PixelHeight / 2);
+                        // Pivoting at half the height keeps the turned picture inside the swapped
+                        // bitmap: for 400x300 the centre is (150,150), and the turned corners land
+                        // at x 0–300 and y 0–400; for 300x400 it is (200,200).
+                        transform.CenterX = transform.CenterY = blurredBitmap.PixelHeight / 2;
                         rotated.Render(original1, transform);
                         rotated.Invalidate();
 

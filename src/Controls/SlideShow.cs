@@ -16,7 +16,7 @@ namespace PhotoSlideshow.Controls
         public MyImage previmg;
         public MyImage nextimg;
         public BackgroundWorker bw = new BackgroundWorker();
-        public bool storyplay = false;
+        public volatile bool storyplay = false;
         
 
         private SlideShowVM slideShowVM;
@@ -187,6 +187,8 @@ namespace PhotoSlideshow.Controls
             {
                 if (disposing)
                 {
+                    // Stopping the storyboards below raises no Completed, so the waiting worker is released here.
+                    storyplay = false;
                     // Dispose Background Worker
                     if (bw != null)
                     {

@@ -48,6 +48,8 @@ namespace PhotoSlideshow.Helper
 
             slideShow.StoryboardOne.Stop();
             slideShow.StoryboardTwo.Stop();
+            slideShow.StoryboardOne.Completed -= StoryboardForward_Completed;
+            slideShow.StoryboardTwo.Completed -= StoryboardForward_Completed;
             
 
             slideShow.ImageOne.Projection.SetValue(PlaneProjection.RotationYProperty, 0d);

@@ -128,6 +128,9 @@ namespace PhotoSlideshow.Helper
             timer.Tick -= new EventHandler(timer_Tick);
             slideShow.StoryboardCOne.Stop();
             slideShow.StoryboardCTwo.Stop();
+            // Stop raises no Completed, so a swap cut short leaves its handler to remove here.
+            slideShow.StoryboardCOne.Completed -= new EventHandler(StoryboardForward_Completed);
+            slideShow.StoryboardCTwo.Completed -= new EventHandler(StoryboardForward_Completed);
             // Zeroing rotation, pivot and depth lays both faces flat again for whichever
             // transition style runs next.
             slideShow.ImageOne.Projection.SetValue(PlaneProjection.RotationYProperty, 0.0);
@@ -313,8 +316,9 @@ namespace PhotoSlideshow.Helper
             doubleAnimationSize.From = -300;
             doubleAnimationSize.To = 0;
             doubleAnimationSize.Duration = durationRotation;
-            // This subscribes on every call, but the handler removes itself when it fires, so each
-            // completion triggers exactly one DoCount.
+            // This subscribes on every call, but the handler removes itself when it fires, and
+            // StoptAutoSlide removes it from a swap that was stopped, so each completion triggers
+            // exactly one DoCount.
             StoryboardForward.Completed += new EventHandler(StoryboardForward_Completed);
             image.StoryboardHide2.Begin();
             image2.StoryboardVisible.Begin();

@@ -1,6 +1,6 @@
 /*
  * Supplies the on-screen clock's text. It holds the current short date and short time as strings,
- * sets them once in the constructor and refreshes them from a DispatcherTimer every 60 seconds.
+ * sets them once in the constructor and refreshes them from a DispatcherTimer every second.
  * Each setter raises PropertyChanged, so bound text updates on every refresh.
  */
 using System;
@@ -56,9 +56,8 @@ namespace PhotoSlideshow.ViewModel
         public ClockVM()
         {
             dispatcherTimer = new DispatcherTimer();
-            // The first tick comes 60 seconds after construction and every 60 seconds after that,
-            // not at the start of each minute.
-            dispatcherTimer.Interval = TimeSpan.FromSeconds(60);
+            // A tick each second shows a new minute within a second of its start.
+            dispatcherTimer.Interval = TimeSpan.FromSeconds(1);
             dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
             dispatcherTimer.Start();
             // Both values are set right away, so the clock shows text before the first tick

@@ -79,16 +79,19 @@ namespace PhotoSlideshow.Tests
             }
         }
 
-        [Fact]
-        public void APictureTurnedByItsExifShowsAtItsOwnAngleWhateverPictureItsImageHeldBefore()
+        /// <summary>A picture turned by its Exif, or of an orientation that no case lists, in the image that held a.jpg turned by 180.</summary>
+        [Theory]
+        [InlineData(6, "turned copy angle 90")]
+        [InlineData(2, "angle 0")]
+        public void APictureShowsAtItsOwnExifAngleWhateverPictureItsImageHeldBefore(int orientation, string angle)
         {
             using (var phone = new Phone())
             {
                 phone.AddPicture("a.jpg", 40, 30, 3);
-                phone.AddPicture("b.jpg", 40, 30, 6);
-                Assert.Matches(@"picture b\.jpg \S+ turned copy angle 90 .* on screen", phone.Send("drag -200", "wait 1", "show"));
+                phone.AddPicture("b.jpg", 40, 30, orientation);
+                Assert.Matches(@"picture b\.jpg \S+ " + angle + " .* on screen", phone.Send("drag -200", "wait 1", "show"));
                 Assert.Matches(@"picture a\.jpg .* angle 180 .* on screen", phone.Send("drag -200", "wait 1", "show"));
-                Assert.Matches(@"picture b\.jpg \S+ turned copy angle 90 .* on screen", phone.Send("drag -200", "wait 1", "show"));
+                Assert.Matches(@"picture b\.jpg \S+ " + angle + " .* on screen", phone.Send("drag -200", "wait 1", "show"));
                 phone.Quit();
             }
         }
