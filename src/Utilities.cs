@@ -54,7 +54,6 @@ namespace PhotoSlideshow
                         break;
 
                     case ExifOrientation.TopRight:
-                        image.ImageRotate.Angle = 0;
                         original1.Source = blurredBitmap;
                         original1.Stretch = Stretch.None;
 
