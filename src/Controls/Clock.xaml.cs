@@ -1,5 +1,5 @@
 /*
- * Creates its own ClockVM, which starts that model's minute timer, and makes it the DataContext
+ * Creates its own ClockVM, which starts that model's clock timer, and makes it the DataContext
  * for the control's bindings.
  */
 using System.Windows;
