@@ -15,8 +15,7 @@ namespace PhotoSlideshow
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            MediaQueue q = MediaPlayer.Queue;
-            q.ToString();
+            MediaPlayer.Queue.ToString();
 
             // Expects the bound value to be a Picture; its thumbnail stream is decoded by
             // GetSource and then closed.

@@ -102,7 +102,7 @@ namespace PhotoSlideshow
         /// </summary>
         public static Picture LoadSelectedPicture(string name)
         {
-            var _Queue = MediaPlayer.Queue;
+            MediaPlayer.Queue.ToString();
             using (var _Medialib = new MediaLibrary())
             using(var _Picture = _Medialib.Pictures)
             {

@@ -109,7 +109,7 @@ namespace PhotoSlideshow.Helper
                 }
                 if (!active)
                 {
-                    var b = MediaPlayer.Queue.ToString();
+                    MediaPlayer.Queue.ToString();
                     using (Picture picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[slideShowVM.Current]))
                     {
                         using (System.IO.Stream image = picture.GetImage())
@@ -120,7 +120,7 @@ namespace PhotoSlideshow.Helper
                 }
                 else
                 {
-                    var b = MediaPlayer.Queue.ToString();
+                    MediaPlayer.Queue.ToString();
                     using (Picture picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[slideShowVM.Current]))
                     {
                         using (System.IO.Stream image = picture.GetImage())
@@ -199,7 +199,7 @@ namespace PhotoSlideshow.Helper
                 }
                 if (!active)
                 {
-                    var b = MediaPlayer.Queue.ToString();
+                    MediaPlayer.Queue.ToString();
                     using (Picture picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[slideShowVM.Current]))
                     {
                         using (System.IO.Stream image = picture.GetImage())
@@ -210,7 +210,7 @@ namespace PhotoSlideshow.Helper
                 }
                 else
                 {
-                    var b = MediaPlayer.Queue.ToString();
+                    MediaPlayer.Queue.ToString();
                     using (Picture picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[slideShowVM.Current]))
                     {
                         using (System.IO.Stream image = picture.GetImage())

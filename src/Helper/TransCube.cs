@@ -221,8 +221,7 @@ namespace PhotoSlideshow.Helper
                 // active.
                 if (!active)
                 {
-                    MediaQueue _Player;
-                    _Player = MediaPlayer.Queue;
+                    MediaPlayer.Queue.ToString();
                     using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                     using (var _Image = _Picture.GetImage())
                     {
@@ -232,8 +231,7 @@ namespace PhotoSlideshow.Helper
                 else
                 {
 
-                    MediaQueue _Player;
-                    _Player = MediaPlayer.Queue;
+                    MediaPlayer.Queue.ToString();
                     using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                     using (var _Image = _Picture.GetImage())
                     {
@@ -363,8 +361,7 @@ namespace PhotoSlideshow.Helper
 
                 if (!active)
                 {
-                    MediaQueue _Player;
-                    _Player = MediaPlayer.Queue;
+                    MediaPlayer.Queue.ToString();
                     using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                     using (var _Image = _Picture.GetImage())
                     {
@@ -374,8 +371,7 @@ namespace PhotoSlideshow.Helper
                 else
                 {
 
-                    MediaQueue _Player;
-                    _Player = MediaPlayer.Queue;
+                    MediaPlayer.Queue.ToString();
                     using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                     using (var _Image = _Picture.GetImage())
                     {

@@ -48,8 +48,7 @@ namespace PhotoSlideshow.Helper
             // PlaySetting must parse as a number, and it is added to 7: "3" gives a 10-second
             // interval.
             timer.Interval = TimeSpan.FromSeconds(7 + Double.Parse(App.AppSet.PlaySetting));
-            MediaQueue _Player;
-            _Player = MediaPlayer.Queue;
+            MediaPlayer.Queue.ToString();
 
 
 
@@ -177,8 +176,7 @@ namespace PhotoSlideshow.Helper
             // control: ImageOne while ImageTwo is showing, and ImageTwo while ImageOne is showing.
             if (!active)
             {
-                MediaQueue _Player;
-                _Player = MediaPlayer.Queue;
+                MediaPlayer.Queue.ToString();
                 using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                 using (var _Image = _Picture.GetImage())
                 {
@@ -188,8 +186,7 @@ namespace PhotoSlideshow.Helper
             else
             {
 
-                MediaQueue _Player;
-                _Player = MediaPlayer.Queue;
+                MediaPlayer.Queue.ToString();
                 using (var _Picture = Utilities.LoadSelectedPicture(this.slideShowVM.SelectedPictures[slideShowVM.Current]))
                 using (var _Image = _Picture.GetImage())
                 {
