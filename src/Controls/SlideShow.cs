@@ -42,9 +42,7 @@ namespace PhotoSlideshow.Controls
 
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            string str;
-            str = e.Result as string;
-            if (str == "next")
+            if (e.Result as string == "next")
             {
                 slideShowVM.MyTransMove.GetNext(previmg);
             }
@@ -109,17 +107,11 @@ namespace PhotoSlideshow.Controls
             {
                 if ((activeimg != null) && (previmg != null) && (nextimg != null) && (storyplay))
                 {
-                    double dAx = (double)activeimg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty);
-                    double dA3 = dAx + e.HorizontalChange;
-                    activeimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, dA3);
+                    activeimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, (double)activeimg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty) + e.HorizontalChange);
 
-                    double dBx = (double)nextimg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty);
-                    double dB3 = dBx + e.HorizontalChange;
-                    nextimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, dB3);
+                    nextimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, (double)nextimg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty) + e.HorizontalChange);
 
-                    double dCx = (double)previmg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty);
-                    double dC3 = dCx + e.HorizontalChange;
-                    previmg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, dC3);
+                    previmg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, (double)previmg.RenderTransform.GetValue(CompositeTransform.TranslateXProperty) + e.HorizontalChange);
                 }
             }
         }
@@ -160,7 +152,7 @@ namespace PhotoSlideshow.Controls
             previmg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, 0.0);
             nextimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, -slideShowVM.MyTransMove.TransX);
             nextimg.Visibility = System.Windows.Visibility.Visible;
-            actimage = previmg.Name.ToString();
+            actimage = previmg.Name;
             storyplay = false;
         }
 
@@ -170,7 +162,7 @@ namespace PhotoSlideshow.Controls
             previmg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, slideShowVM.MyTransMove.TransX);
             nextimg.RenderTransform.SetValue(CompositeTransform.TranslateXProperty, 0.0);
             previmg.Visibility = System.Windows.Visibility.Visible;
-            actimage = nextimg.Name.ToString();
+            actimage = nextimg.Name;
             storyplay = false;
         }
 
