@@ -29,15 +29,15 @@ namespace PhotoSlideshow
             // NaN clears any fixed size, so the image sizes itself as with Auto.
             image.ImageOne.Height = Double.NaN;
             image.ImageOne.Width = Double.NaN;
-            BitmapImage blurredBitmap =  new BitmapImage();
+            BitmapImage bitmap =  new BitmapImage();
 
-            blurredBitmap.SetSource(stream);
+            bitmap.SetSource(stream);
              
-            image.ImageOne.Source = blurredBitmap;
+            image.ImageOne.Source = bitmap;
 
-            Image original1 = new Image();
+            Image original = new Image();
             // Width and height are swapped because a quarter turn trades them.
-            WriteableBitmap rotated = new WriteableBitmap(blurredBitmap.PixelHeight, blurredBitmap.PixelWidth);
+            WriteableBitmap rotated = new WriteableBitmap(bitmap.PixelHeight, bitmap.PixelWidth);
             // An orientation that the switch does not list, or a failed read, shows the picture unturned.
             image.ImageRotate.Angle = 0;
             try
@@ -54,16 +54,16 @@ namespace PhotoSlideshow
                         break;
 
                     case ExifOrientation.TopRight:
-                        original1.Source = blurredBitmap;
-                        original1.Stretch = Stretch.None;
+                        original.Source = bitmap;
+                        original.Stretch = Stretch.None;
 
                         var transform = new RotateTransform();
                         transform.Angle = 90;
                         // Pivoting at half the height keeps the turned picture inside the swapped
                         // bitmap: for 400x300 the centre is (150,150), and the turned corners land
                         // at x 0–300 and y 0–400; for 300x400 it is (200,200).
-                        transform.CenterX = transform.CenterY = blurredBitmap.PixelHeight / 2;
-                        rotated.Render(original1, transform);
+                        transform.CenterX = transform.CenterY = bitmap.PixelHeight / 2;
+                        rotated.Render(original, transform);
                         rotated.Invalidate();
 
                         break;
@@ -82,15 +82,15 @@ namespace PhotoSlideshow
             }
             finally
             {
-                // Only the TopRight branch assigns original1.Source, so only then is the rendered
+                // Only the TopRight branch assigns original.Source, so only then is the rendered
                 // copy used.
-                if (original1.Source != null)
+                if (original.Source != null)
                 {
                     image.ImageOne.Source = rotated;
                 }
                 else
                 {
-                    image.ImageOne.Source = blurredBitmap;
+                    image.ImageOne.Source = bitmap;
                 }
 
             }
@@ -104,9 +104,9 @@ namespace PhotoSlideshow
         {
             MediaPlayer.Queue.ToString();
             using (var _Medialib = new MediaLibrary())
-            using(var _Picture = _Medialib.Pictures)
+            using(var _Pictures = _Medialib.Pictures)
             {
-             return ( from s in _Picture where s.Name == name select s).SingleOrDefault();
+             return ( from s in _Pictures where s.Name == name select s).SingleOrDefault();
             }
         }
     }
