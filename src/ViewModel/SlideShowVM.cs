@@ -30,7 +30,7 @@ namespace PhotoSlideshow.ViewModel
         private TransFade myTransFade;
         private TransCube myTransCube;
         private TransMove myTransMove;
-        private TransRotate myTransSwirl;
+        private TransRotate myTransRotate;
 
         public ICommand StopStartCommand { get; private set; }
         public ICommand CloseZuneMsgCommand { get; private set; }
@@ -92,8 +92,8 @@ namespace PhotoSlideshow.ViewModel
         }
         public TransRotate MyTransRotate
         {
-            get { return myTransSwirl; }
-            set { myTransSwirl = value; }
+            get { return myTransRotate; }
+            set { myTransRotate = value; }
         }
 
         public SlideShowVM(SlideShow slideShow)
@@ -146,8 +146,8 @@ namespace PhotoSlideshow.ViewModel
             try
             {
                 MyTransMove.StoptAutoSlide();
-                Grid a = slideShow.Parent as Grid;
-                MainPage main = a.Parent as MainPage;
+                Grid layoutRoot = slideShow.Parent as Grid;
+                MainPage main = layoutRoot.Parent as MainPage;
                 main.ChangeCubeCenter();
                 main.ChangeTransMoveX();
 
