@@ -191,10 +191,10 @@ namespace PhotoSlideshow.Helper
 
         private void LoadPrev(MyImage img)
         {
-            int nextInt;
-            if (slideShowVM.Current == 0) { nextInt = slideShowVM.TotalCount - 1; } else { nextInt = slideShowVM.Current - 1; }
+            int prevInt;
+            if (slideShowVM.Current == 0) { prevInt = slideShowVM.TotalCount - 1; } else { prevInt = slideShowVM.Current - 1; }
             MediaPlayer.Queue.ToString();
-            using (var picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[nextInt]))
+            using (var picture = Utilities.LoadSelectedPicture(slideShowVM.SelectedPictures[prevInt]))
             {
                 using (var stream = picture.GetImage())
                 {

@@ -96,15 +96,15 @@ namespace PhotoSlideshow.Helper
             }
         }
 
-        public void Disapear(MyImage image, MyImage ImageTwo, Storyboard StoryboardForward, TimeSpan timeSpan)
+        public void Disapear(MyImage image, MyImage image2, Storyboard StoryboardForward, TimeSpan timeSpan)
         {
-            ImageTwo.RenderTransform.SetValue(CompositeTransform.ScaleXProperty, 0.0);
-            ImageTwo.RenderTransform.SetValue(CompositeTransform.ScaleYProperty, 0.0);
+            image2.RenderTransform.SetValue(CompositeTransform.ScaleXProperty, 0.0);
+            image2.RenderTransform.SetValue(CompositeTransform.ScaleYProperty, 0.0);
             StoryboardForward.BeginTime = timeSpan;
             StoryboardForward.Begin();
         }
 
-        public void Appear(MyImage image, MyImage ImageTwo, Storyboard StoryboardForward, TimeSpan timeSpan)
+        public void Appear(MyImage image, MyImage image2, Storyboard StoryboardForward, TimeSpan timeSpan)
         {
             StoryboardForward.BeginTime = timeSpan;
             StoryboardForward.Begin();
