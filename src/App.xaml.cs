@@ -77,8 +77,7 @@ namespace PhotoSlideshow
     private static void LoadLanguage()
     {
       AppSettings appSet = new AppSettings();
-      string langCultureName = "";
-      langCultureName = Thread.CurrentThread.CurrentCulture.Name;
+      string langCultureName = Thread.CurrentThread.CurrentCulture.Name;
       if (appSet.CultureLangSetting.LangCulture.ToLower() != "default")
       {
         langCultureName = appSet.CultureLangSetting.LangCulture;
@@ -271,11 +270,8 @@ namespace PhotoSlideshow
     /// </summary>
     private static void LoadSettings()
     {
-      Boolean tempSetting;
-
       //Disable User Idle Detection
-      tempSetting = AppSet.ToggleScreenSetting;
-      if (tempSetting)
+      if (AppSet.ToggleScreenSetting)
       {
         try
         {
@@ -296,8 +292,7 @@ namespace PhotoSlideshow
         }
       }
 
-      tempSetting = AppSet.ToggleSleepSetting;
-      if (tempSetting)
+      if (AppSet.ToggleSleepSetting)
       {
         try
         {
