@@ -109,7 +109,7 @@ namespace PhotoSlideshow.ViewModel
             {
                 // The containment check keeps the same tag from being stored twice. A box that is
                 // checked again therefore leaves the count unchanged.
-                if (!App.AppSet.SelectedPicturesSetting.Contains(TagName.ToString()))
+                if (!App.AppSet.SelectedPicturesSetting.Contains(TagName))
                 {
 
                     App.AppSet.SelectedPicturesSetting.Add(TagName);
